@@ -1,0 +1,89 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+
+namespace Notify2
+{
+	/// <summary>
+	/// Owner-drawn menu item that paints a bold header line and a lighter, word-wrapped content
+	/// block beneath it. The inherited Text must stay empty.
+	/// </summary>
+	internal class PreviewMenuItem : ToolStripMenuItem
+	{
+		private int lineHeight = 22;
+		private string textHeader, textContent;
+		private Rectangle textRectangle, text2Rectangle;
+
+		public int LineHeight {
+			get { return lineHeight; }
+			set { lineHeight = value; }
+		}
+
+		public string TextHeader {
+			get { return textHeader; }
+			set { textHeader = value; }
+		}
+		public string TextContent {
+			get { return textContent; }
+			set { textContent = value; }
+		}
+
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			// A non-empty Text would be painted by the base item on top of the header and content.
+			if (Text != "")
+				throw new ArgumentException("'Text' property should be empty");
+
+			if (Owner != null) {
+				ToolStripRenderer renderer = Owner.Renderer;
+				Graphics graph = e.Graphics;
+
+				renderer.DrawMenuItemBackground(new ToolStripItemRenderEventArgs(graph, this));
+
+				Color textColorBase = SystemColors.MenuText;
+				// Lightens the menu text color by 150 per channel, capped at 255. Black text
+				// (0,0,0) becomes (150,150,150).
+				Color textColorAlt =
+					Color.FromArgb(
+							Math.Min(255, textColorBase.R + 150),
+							Math.Min(255, textColorBase.G + 150),
+							Math.Min(255, textColorBase.B + 150));
+
+				if ((DisplayStyle & ToolStripItemDisplayStyle.Text)
+						== ToolStripItemDisplayStyle.Text) {
+					renderer.DrawItemText(
+							new ToolStripItemTextRenderEventArgs(
+								graph, this, TextHeader, textRectangle, textColorBase, Font,
+								TextFormatFlags.EndEllipsis));
+
+					TextRenderer.DrawText(graph, TextContent, Font, text2Rectangle,
+							textColorAlt, TextFormatFlags.WordBreak);
+				}
+			}
+		}
+
+		/// <summary>
+		/// The rectangles are only recomputed while the item has an owner. The header takes the top
+		/// lineHeight pixels and the content gets the rest of the height.
+		/// </summary>
+		protected override void SetBounds(Rectangle bounds)
+		{
+			if (Owner != null) {
+				textRectangle =
+					new Rectangle(bounds.X, 0, bounds.Width - bounds.X, lineHeight);
+
+				text2Rectangle =
+					new Rectangle(
+							textRectangle.Location,
+							new Size(textRectangle.Width, bounds.Height - lineHeight));
+
+				// Moves the content rectangle down by one header line so the two blocks don't
+				// overlap.
+				text2Rectangle.Offset(0, lineHeight);
+			}
+
+			base.SetBounds(bounds);
+		}
+	}
+}
