@@ -218,7 +218,7 @@ namespace Notify2
 
                 // Build the request to Gmail webservice
                 CookieContainer cookies = new CookieContainer();
-                HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://mail.google.com/mail/feed/atom");
+                HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(Properties.Settings.Default.FeedUrl);
                 request.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(data));
                 request.CookieContainer = cookies;
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
@@ -373,13 +373,13 @@ namespace Notify2
                 if (dsXml.Tables["entry"] != null && dsXml.Tables["entry"].Rows.Count > 0)
                     mostRecentEntryIssued = DateTime.Parse((dsXml.Tables["entry"].Rows[0]["issued"] as String).Replace("T24:", "T00:"));
 
+                lastSeenCount = nunreaded;
                 // Status, updadte the tray string
                 UpdateIconText(true);
                 // Steamroll the control icon with a highlight version
                 HiglightTrayIcon(mostRecentEntryIssued > LastSeen && nunreaded > 0);
 
                 // Lets see if we need to popup something
-                lastSeenCount = nunreaded;
                 if (nunreaded > 0)
                 {
                     QUERY_USER_NOTIFICATION_STATE pquns = QUERY_USER_NOTIFICATION_STATE.QUNS_UNINITIALIZED;
@@ -445,7 +445,14 @@ namespace Notify2
         /// </summary>
         private void OpenInbox()
         {
-            string url = "https://mail.google.com/mail";
+            OpenInbox(Properties.Settings.Default.MailUrl);
+        }
+
+        /// <summary>
+        /// Opens the given mail URL (the inbox or one message) signed in, in the chosen browser.
+        /// </summary>
+        private void OpenInbox(string url)
+        {
 
             string urlAuthUrl = this.BuildAuthUrl() + url;
             ChooseBrowser cbObj = Program.OptionsForm.browserComboBox.SelectedItem as ChooseBrowser;
@@ -465,14 +472,7 @@ namespace Notify2
         /// </summary>
         private void OpenEmail(string id)
         {
-            string url = "https://mail.google.com/mail/#inbox/" + id;
-
-            string urlAuthUrl = this.BuildAuthUrl() + url;
-            ChooseBrowser cbObj = Program.OptionsForm.browserComboBox.SelectedItem as ChooseBrowser;
-            if (cbObj.IsDefault)
-                System.Diagnostics.Process.Start(urlAuthUrl);
-            else
-                System.Diagnostics.Process.Start(cbObj.ApplicationPath, urlAuthUrl);
+            OpenInbox(Properties.Settings.Default.MailUrl + "/#inbox/" + id);
         }
 
         /// <summary>
@@ -498,7 +498,7 @@ namespace Notify2
 
             byte[] data = Encoding.ASCII.GetBytes(paramStr);
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://www.google.com/accounts/ClientLogin");
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(Properties.Settings.Default.AccountsUrl + "/ClientLogin");
             request.Method = "POST";
             request.ContentType = "application/x-www-form-urlencoded";
             request.ContentLength = data.Length;
@@ -539,7 +539,7 @@ namespace Notify2
                 paramStr += "&";
                 paramStr += "service=gaia&Session=true";
                 data = Encoding.ASCII.GetBytes(paramStr);
-                request = (HttpWebRequest)HttpWebRequest.Create("https://www.google.com/accounts/IssueAuthToken");
+                request = (HttpWebRequest)HttpWebRequest.Create(Properties.Settings.Default.AccountsUrl + "/IssueAuthToken");
                 request.Method = "POST";
                 request.ContentType = "application/x-www-form-urlencoded";
                 request.ContentLength = data.Length;
@@ -561,7 +561,7 @@ namespace Notify2
                     response.Close();
 
                 // Now the auth url
-                string authUrl = "https://www.google.com/accounts/TokenAuth?auth=";
+                string authUrl = Properties.Settings.Default.AccountsUrl + "/TokenAuth?auth=";
                 // If the token request fails, tokenQuery stays empty and the URL is built without
                 // a token.
                 authUrl += tokenQuery.TrimEnd(new char[0]);

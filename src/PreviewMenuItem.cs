@@ -6,13 +6,18 @@ using System.Windows.Forms;
 namespace Notify2
 {
 	/// <summary>
-	/// Owner-drawn menu item that paints a bold header line and a lighter, word-wrapped content
-	/// block beneath it. The inherited Text must stay empty.
+	/// Owner-drawn menu item that paints a coloured header line (author and title) and a lighter,
+	/// word-wrapped content block (the summary) beneath it. The inherited Text must stay empty.
 	/// </summary>
 	internal class PreviewMenuItem : ToolStripMenuItem
 	{
+		/// <summary>
+		/// The text starts right of the menu's image margin.
+		/// </summary>
+		private const int TEXT_LEFT = 28;
 		private int lineHeight = 22;
-		private string textHeader, textContent;
+		private string textHeader = "", textContent = "";
+		private Color colorHeader = Color.FromArgb(220, 86, 50);
 		private Rectangle textRectangle, text2Rectangle;
 
 		public int LineHeight {
@@ -52,38 +57,34 @@ namespace Notify2
 
 				if ((DisplayStyle & ToolStripItemDisplayStyle.Text)
 						== ToolStripItemDisplayStyle.Text) {
-					renderer.DrawItemText(
-							new ToolStripItemTextRenderEventArgs(
-								graph, this, TextHeader, textRectangle, textColorBase, Font,
-								TextFormatFlags.EndEllipsis));
+					TextRenderer.DrawText(graph, TextHeader, Font, textRectangle,
+							colorHeader, TextFormatFlags.EndEllipsis);
 
 					TextRenderer.DrawText(graph, TextContent, Font, text2Rectangle,
-							textColorAlt, TextFormatFlags.WordBreak);
+							textColorAlt, TextFormatFlags.WordBreak | TextFormatFlags.EndEllipsis);
 				}
 			}
 		}
 
 		/// <summary>
-		/// The rectangles are only recomputed while the item has an owner. The header takes the top
+		/// The rectangles are recomputed whenever the item is laid out. The header takes the top
 		/// lineHeight pixels and the content gets the rest of the height.
 		/// </summary>
-		protected override void SetBounds(Rectangle bounds)
+		protected override void OnBoundsChanged()
 		{
-			if (Owner != null) {
-				textRectangle =
-					new Rectangle(bounds.X, 0, bounds.Width - bounds.X, lineHeight);
+			base.OnBoundsChanged();
 
-				text2Rectangle =
-					new Rectangle(
-							textRectangle.Location,
-							new Size(textRectangle.Width, bounds.Height - lineHeight));
+			textRectangle =
+				new Rectangle(TEXT_LEFT, 0, Bounds.Width - TEXT_LEFT, lineHeight);
 
-				// Moves the content rectangle down by one header line so the two blocks don't
-				// overlap.
-				text2Rectangle.Offset(0, lineHeight);
-			}
+			text2Rectangle =
+				new Rectangle(
+						textRectangle.Location,
+						new Size(textRectangle.Width, Bounds.Height - lineHeight));
 
-			base.SetBounds(bounds);
+			// Moves the content rectangle down by one header line so the two blocks don't
+			// overlap.
+			text2Rectangle.Offset(0, lineHeight);
 		}
 	}
 }

@@ -54,9 +54,9 @@ namespace Notify2
 			this.Text = string.Format(TITLE, "");
 
 			smtp = new SmtpClient();
-			smtp.Host = "smtp.gmail.com";
-			smtp.Port = 587;
-			smtp.EnableSsl = true;
+			smtp.Host = Properties.Settings.Default.SmtpHost;
+			smtp.Port = Properties.Settings.Default.SmtpPort;
+			smtp.EnableSsl = Properties.Settings.Default.SmtpSsl;
 			smtp.DeliveryMethod = SmtpDeliveryMethod.Network;
 			smtp.Credentials = new NetworkCredential(Program.OptionsForm.loginTextBox.Text, Program.OptionsForm.pwdTextBox.Text);
 			smtp.SendCompleted += new SendCompletedEventHandler(smtp_SendCompleted);
@@ -161,13 +161,16 @@ namespace Notify2
 					foreach (AlternateFileStream file in attachments) {
 						file.Close();
 						if (file.ToBeDeleted)
-							File.Delete(file.Name);
+							File.Delete(((FileStream)file).Name);
 					}
 
 					MessageBox.Show("Finished," + messages.Count + " messages sent.", "Send To GMail", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-					if (Program.StayInTray)
+					if (Program.StayInTray) {
+						// The tray instance keeps the window for the next batch.
 						this.Hide();
-					else
+						Sending = false;
+						InitSmtpClient();
+					} else
 						Application.Exit();
 				} else {
 					currentMessage = messages[index + 1];
@@ -217,8 +220,8 @@ namespace Notify2
 
 		private void DisplayFile(AlternateFileStream file)
 		{
-			filenameLabel.Text = Path.GetFileName(file.AlternateName);
-			string folder = Path.GetDirectoryName(file.AlternateName);
+			filenameLabel.Text = Path.GetFileName(file.Name);
+			string folder = Path.GetDirectoryName(file.Name);
 			folderLabel.Text = Path.GetFileName(folder);
 
 			if (folderLabel.Text == "")
@@ -231,16 +234,16 @@ namespace Notify2
 			else if (filelen < 1024 * 1024 * 1024)
 				fileSizeLabel.Text = (filelen / 1024F / 1024F) + " MB";
 
-			fileModifiedLabel.Text = System.IO.File.GetLastWriteTime(file.AlternateName).ToShortDateString();
+			fileModifiedLabel.Text = System.IO.File.GetLastWriteTime(file.Name).ToShortDateString();
 
-			string extension = Path.GetExtension(file.AlternateName).ToLower();
+			string extension = Path.GetExtension(file.Name).ToLower();
 			string[] imgExts = new string[] { ".jpg", ".gif", ".png", ".bmp", ".tif", ".tiff" };
 			if (Array.IndexOf(imgExts, extension) >= 0) {
 				if (pictureBox1.Image != null)
 					pictureBox1.Image.Dispose();
-				// The preview is loaded from AlternateName, so a resized photo still shows its
-				// original file.
-				Image img = Image.FromFile(file.AlternateName);
+				// The preview is loaded from Name, so a resized photo still shows its original
+				// file.
+				Image img = Image.FromFile(file.Name);
 				Bitmap withard = ResizeHightQualityMantainAspectRatio(img, pictureBox1.ClientSize.Width, pictureBox1.ClientSize.Height);
 				img.Dispose();
 				pictureBox1.Image = withard;
@@ -249,9 +252,8 @@ namespace Notify2
 			} else {
 				if (pictureBox2.Image != null)
 					pictureBox2.Image.Dispose();
-				// Name returns the alternate path when one is set, so the icon belongs to the
-				// original file.
-				pictureBox2.Image = System.Drawing.Icon.ExtractAssociatedIcon(file.Name).ToBitmap();
+				// FileStream.Name is the file on disk, also for a renamed .exe or .zip.
+				pictureBox2.Image = System.Drawing.Icon.ExtractAssociatedIcon(((FileStream)file).Name).ToBitmap();
 				pictureBox1.Image = global::Notify2.Properties.Resources.bigfolderlow;
 				pictureBox2.Visible = true;
 			}
@@ -323,7 +325,7 @@ namespace Notify2
 
 			for (int i=0;i<attachments.Count;i++) {
 				AlternateFileStream file=attachments[i];
-				string extension = Path.GetExtension(file.AlternateName).ToLower();
+				string extension = Path.GetExtension(file.Name).ToLower();
 
 				if (Array.IndexOf(jpg, extension) >= 0) {
 					// Decoding reads the attachment stream and moves its position. The replacement
@@ -375,11 +377,11 @@ namespace Notify2
 				messagesize += (int)file.Length;
 				if (messagesize >= MAXFILESIZE) {
 					msg = new MailMessage(from, from, "Files sent", "");
-					messagesize = 0;
+					messagesize = (int)file.Length;
 					messages.Add(msg);
 				}
-				msg.Attachments.Add(new Attachment(file, Path.GetFileName(file.AlternateName)));
-				msg.Body = msg.Body + Path.GetFileName(file.AlternateName) + "\r\n";
+				msg.Attachments.Add(new Attachment(file, Path.GetFileName(file.Name)));
+				msg.Body = msg.Body + Path.GetFileName(file.Name) + "\r\n";
 			}
 			int msgcount = messages.Count;
 			int msgidx = 1;
@@ -402,7 +404,7 @@ namespace Notify2
 			optionsForm.AskForImages = false;
 
 			foreach (AlternateFileStream file in attachments) {
-				string extension = Path.GetExtension(file.AlternateName).ToLower();
+				string extension = Path.GetExtension(file.Name).ToLower();
 				if (Array.IndexOf(jpg, extension) >= 0) {
 					optionsForm.AskForImages = true;
 					break;
@@ -420,7 +422,11 @@ namespace Notify2
 			// The handler is removed before cancelling so the cancelled send doesn't run the
 			// completion logic.
 			smtp.SendCompleted -= new SendCompletedEventHandler(smtp_SendCompleted);
-			smtp.SendAsyncCancel();
+			// Mono, unlike .NET, throws when no send is in progress.
+			try {
+				smtp.SendAsyncCancel();
+			} catch (InvalidOperationException) {
+			}
 			if (!Program.StayInTray) {
 				Application.Exit();
 			}
