@@ -27,8 +27,6 @@ namespace Notify2.Tests
 		public MailStub()
 		{
 			Directory.CreateDirectory(MailDir);
-			// The program's forms run under Application.Run, which gives this context.
-			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
 			process = Process.Start(new ProcessStartInfo("python3", string.Format("\"{0}\" user secret \"{1}\" {2} {3}", Path.Combine(Root, "stubs", "mailstub.py"), MailDir, HttpPort, SmtpPort)) { UseShellExecute = false });
 			Properties.Settings s = Properties.Settings.Default;
 			s["FeedUrl"] = "http://127.0.0.1:" + HttpPort + "/mail/feed/atom";
@@ -58,6 +56,9 @@ namespace Notify2.Tests
 		public void Dispose()
 		{
 			process.Kill();
+			// Forms and tray icons are finalized while the display is still open.
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
 			Directory.Delete(MailDir, true);
 		}
 
@@ -82,7 +83,7 @@ namespace Notify2.Tests
 
 		private static string FindRoot()
 		{
-			string dir = Path.GetDirectoryName(typeof(MailStub).Assembly.Location);
+			string dir = AppDomain.CurrentDomain.BaseDirectory;
 			while (!Directory.Exists(Path.Combine(dir, "stubs")))
 				dir = Path.GetDirectoryName(dir);
 			return dir;
