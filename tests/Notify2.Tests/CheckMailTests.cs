@@ -16,6 +16,8 @@ namespace Notify2.Tests
 
 		public void Dispose()
 		{
+			// Under Mono a tray icon that showed a balloon is finalized after the display closed unless hidden first.
+			Reflect.Get<NotifyIcon>(form, "trayIcon").Visible = false;
 			form.Dispose();
 			stub.Dispose();
 		}
