@@ -15,7 +15,7 @@ namespace Notify2
 
 		public SetupForm()
 		{
-			this.Text = "Gmail Notifier 2 Setup";
+			this.Text = "Notify2 Setup";
 			this.FormBorderStyle = FormBorderStyle.FixedDialog;
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
@@ -23,7 +23,7 @@ namespace Notify2
 			this.ClientSize = new Size(320, 110);
 
 			Label label = new Label();
-			label.Text = "Install Gmail Notifier 2 for this user? It then starts at logon, and files get a \"Send to Gmail\" command.";
+			label.Text = "Install Notify2 for this user? It then starts at logon, and files get a \"Send to Gmail\" command.";
 			label.Location = new Point(12, 12);
 			label.Size = new Size(296, 52);
 			Button installButton = new Button();

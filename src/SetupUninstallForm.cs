@@ -15,7 +15,7 @@ namespace Notify2
 
 		public SetupUninstallForm()
 		{
-			this.Text = "Gmail Notifier 2 Uninstall";
+			this.Text = "Notify2 Uninstall";
 			this.FormBorderStyle = FormBorderStyle.FixedDialog;
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
@@ -23,7 +23,7 @@ namespace Notify2
 			this.ClientSize = new Size(320, 100);
 
 			messageLabel = new Label();
-			messageLabel.Text = "Remove Gmail Notifier 2 from this computer?";
+			messageLabel.Text = "Remove Notify2 from this computer?";
 			messageLabel.Location = new Point(12, 12);
 			messageLabel.Size = new Size(296, 44);
 			uninstallButton = new Button();
@@ -43,7 +43,7 @@ namespace Notify2
 		private void uninstallButton_Click(object sender, EventArgs e)
 		{
 			SetupUtils.Uninstall(SetupUtils.InstallFolder);
-			messageLabel.Text = "Gmail Notifier 2 has been uninstalled.";
+			messageLabel.Text = "Notify2 has been uninstalled.";
 			uninstallButton.Visible = false;
 			cancelButton.Text = "Close";
 		}

@@ -12,8 +12,8 @@ namespace Notify2
 	{
 		internal const string RunKey = @"Software\Microsoft\Windows\CurrentVersion\Run";
 		internal const string SendToKey = @"Software\Classes\*\shell\SendToGmail2";
-		internal const string UninstallKey = @"Software\Microsoft\Windows\CurrentVersion\Uninstall\GmailNotifier2";
-		internal const string ValueName = "GmailNotifier2";
+		internal const string UninstallKey = @"Software\Microsoft\Windows\CurrentVersion\Uninstall\Notify2";
+		internal const string ValueName = "Notify2";
 
 		internal static string InstallFolder
 		{
@@ -45,7 +45,7 @@ namespace Notify2
 					command.SetValue("", "\"" + exe + "\" /send \"%1\"");
 			}
 			using (RegistryKey uninstall = Registry.CurrentUser.CreateSubKey(UninstallKey)) {
-				uninstall.SetValue("DisplayName", "Gmail Notifier 2");
+				uninstall.SetValue("DisplayName", "Notify2");
 				uninstall.SetValue("UninstallString", "\"" + exe + "\" /uninstallprepare");
 			}
 			return exe;
