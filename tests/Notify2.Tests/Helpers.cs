@@ -56,9 +56,6 @@ namespace Notify2.Tests
 		public void Dispose()
 		{
 			process.Kill();
-			// Forms and tray icons are finalized while the display is still open.
-			GC.Collect();
-			GC.WaitForPendingFinalizers();
 			Directory.Delete(MailDir, true);
 		}
 
