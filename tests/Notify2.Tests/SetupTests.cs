@@ -32,5 +32,22 @@ namespace Notify2.Tests
 			Assert.Null(Registry.CurrentUser.OpenSubKey(SetupUtils.SendToKey));
 			Assert.Null(Registry.CurrentUser.OpenSubKey(SetupUtils.UninstallKey));
 		}
+
+		[Fact]
+		public void SavedSettingsKeepTheDefaultsOfTheOnesNeverSet()
+		{
+			Properties.Settings settings = Properties.Settings.Default;
+			try {
+				settings.SetupExecuted = true;
+				settings.Save();
+				settings.Reload();
+
+				Assert.True(settings.SetupExecuted);
+				Assert.Equal("Blue", settings.Color);
+				Assert.Equal("<Default>", settings.Profile);
+			} finally {
+				settings.Reset();
+			}
+		}
 	}
 }
