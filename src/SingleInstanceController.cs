@@ -24,6 +24,9 @@ namespace Notify2
 		public void AddFileAsync(string fileName)
 		{
 			uiContext.Post(delegate {
+				// A batch cancelled in tray mode closes, and so disposes, the window.
+				if (sendMailForm.IsDisposed)
+					Program.SendMailForm = sendMailForm = new SendMailForm();
 				// In tray mode the window may never have been shown, or hidden after a batch;
 				// showing it runs its Load, which prepares the lists the file is added to.
 				if (!sendMailForm.Visible)

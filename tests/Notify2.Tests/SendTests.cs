@@ -120,5 +120,31 @@ namespace Notify2.Tests
 			string[] subjects = stub.Messages().Select(m => m.Contains("three.txt") ? "second" : m.Contains("Subject: 2 Files received") ? "first" : "?").ToArray();
 			Assert.Equal(new[] { "first", "second" }, subjects.OrderBy(s => s));
 		}
+
+		[Fact]
+		public void AFileHandedOverAfterACancelledBatchIsSent()
+		{
+			SingleInstanceController controller = new SingleInstanceController(form);
+			Program.SendMailForm = form;
+			string photo = Path.Combine(folder, "photo.jpg");
+			using (Bitmap picture = new Bitmap(20, 10))
+				picture.Save(photo, ImageFormat.Jpeg);
+			using (Timer cancel = new Timer()) {
+				cancel.Interval = 100;
+				cancel.Tick += delegate {
+					foreach (SendToGmailOptionsForm options in Application.OpenForms.OfType<SendToGmailOptionsForm>().ToList())
+						options.Close();
+				};
+				cancel.Start();
+				controller.AddFileAsync(photo);
+				Reflect.Pump(() => form.IsDisposed);
+			}
+
+			controller.AddFileAsync(MakeFile("notes.txt", 3));
+			Reflect.Pump(() => stub.Messages().Length == 1 && !Program.SendMailForm.Visible);
+
+			Assert.Contains("notes.txt", stub.Messages()[0]);
+			Program.SendMailForm.Dispose();
+		}
 	}
 }
