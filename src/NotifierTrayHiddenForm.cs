@@ -203,6 +203,7 @@ namespace Notify2
                 return;
             }
 
+            HttpWebResponse response = null;
             try
             {
                 // Show a icon to tell user we are checking mail, this will be replaced when it is finished
@@ -221,7 +222,7 @@ namespace Notify2
                 HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(Properties.Settings.Default.FeedUrl);
                 request.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(data));
                 request.CookieContainer = cookies;
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                response = (HttpWebResponse)request.GetResponse();
 
                 var headers = response.Headers;
                 var responseCookies = response.Cookies;
@@ -407,6 +408,7 @@ namespace Notify2
                 // The innermost exception gives the message the user can act on, such as a DNS or
                 // HTTP error.
                 Exception x = ex.GetBaseException();
+                trayIcon.Icon = Properties.Resources.ResourceManager.GetObject(Properties.Settings.Default.Color + "3") as Icon;
                 if (lastError == x.Message)
                     return;
 
@@ -418,9 +420,13 @@ namespace Notify2
                 // breaks and spaces.
                 trayIcon.Text = "\r\n " + LimitLength(x.Message, 57, false) + " \r\n";
 
-                trayIcon.Icon = Properties.Resources.ResourceManager.GetObject(Properties.Settings.Default.Color + "3") as Icon;
                 trayIcon.BalloonTipIcon = ToolTipIcon.Error;
                 trayIcon.ShowBalloonTip(10000);
+            }
+            finally
+            {
+                if (response != null)
+                    response.Close();
             }
         }
 
@@ -435,7 +441,11 @@ namespace Notify2
             {
                 ToolStripItem item = trayMenu.Items[i];
                 if (item != null && item.Tag is SummaryTag)
+                {
                     trayMenu.Items.Remove(item);
+                    item.Font.Dispose();
+                    item.Dispose();
+                }
             }
         }
 
