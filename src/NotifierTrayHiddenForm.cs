@@ -224,9 +224,6 @@ namespace Notify2
                 request.CookieContainer = cookies;
                 response = (HttpWebResponse)request.GetResponse();
 
-                var headers = response.Headers;
-                var responseCookies = response.Cookies;
-
                 Stream receiveStream = response.GetResponseStream();
 
                 // Load the result XML to DataSet
@@ -234,7 +231,7 @@ namespace Notify2
                 XmlReader xreader = XmlReader.Create(receiveStream);
                 // Reads past the leading content of the document so that ReadXml starts at the
                 // feed element.
-                string dummy = xreader.ReadString();
+                xreader.ReadString();
                 dsXml.ReadXml(xreader);
                 response.Close();
                 // The feed root becomes the "feed" table, so its single row carries the fullcount
@@ -249,13 +246,9 @@ namespace Notify2
                 trayMenu.SuspendLayout();
                 // Restores auto sizing on the fixed items, which an earlier check may have set to
                 // a fixed width.
-                foreach (Object item in trayMenu.Items)
+                foreach (ToolStripItem itemMenu in trayMenu.Items)
                 {
-                    ToolStripItem itemMenu = (ToolStripItem)item;
-                    if (itemMenu is PreviewMenuItem)
-                    {
-                    }
-                    else
+                    if (!(itemMenu is PreviewMenuItem))
                         itemMenu.AutoSize = true;
                 }
 
@@ -287,10 +280,8 @@ namespace Notify2
 
                             // Identificar para quando for necessario depois
                             int id = (int)row["entry_Id"];
-                            string msgId = "";
-
                             // Build the id tag
-                            msgId = row["id"] as String;
+                            string msgId = row["id"] as String;
                             // The message number is taken as the third colon-separated part of the
                             // entry id, then formatted as hexadecimal for the inbox link.
                             msgId = msgId.Split(':')[2];
@@ -349,13 +340,9 @@ namespace Notify2
                     int rTrimWidth = trayMenu.Size.Width - trayMenu.Padding.Right - trayMenu.Margin.Right;
 
                     // Resize the width of the other menu items to fill the menu
-                    foreach (Object item in trayMenu.Items)
+                    foreach (ToolStripItem itemEmail in trayMenu.Items)
                     {
-                        ToolStripItem itemEmail = (ToolStripItem)item;
-                        if (itemEmail is PreviewMenuItem)
-                        {
-                        }
-                        else
+                        if (!(itemEmail is PreviewMenuItem))
                         {
                             Size sSaveItem = itemEmail.Size;
                             itemEmail.AutoSize = false;
@@ -574,7 +561,7 @@ namespace Notify2
                 string authUrl = Properties.Settings.Default.AccountsUrl + "/TokenAuth?auth=";
                 // If the token request fails, tokenQuery stays empty and the URL is built without
                 // a token.
-                authUrl += tokenQuery.TrimEnd(new char[0]);
+                authUrl += tokenQuery.TrimEnd();
                 authUrl += "&service=mail&source=googletalk";
                 authUrl += "&continue=";
 
