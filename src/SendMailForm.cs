@@ -244,9 +244,9 @@ namespace Notify2
 				// The preview is loaded from Name, so a resized photo still shows its original
 				// file.
 				Image img = Image.FromFile(file.Name);
-				Bitmap withard = ResizeHightQualityMantainAspectRatio(img, pictureBox1.ClientSize.Width, pictureBox1.ClientSize.Height);
+				Bitmap resizedImage = ResizeHightQualityMantainAspectRatio(img, pictureBox1.ClientSize.Width, pictureBox1.ClientSize.Height);
 				img.Dispose();
-				pictureBox1.Image = withard;
+				pictureBox1.Image = resizedImage;
 				pictureBox2.Image = null;
 				pictureBox2.Visible = false;
 			} else {
@@ -291,8 +291,8 @@ namespace Notify2
 		private Bitmap ResizeHightQualityMantainAspectRatio(Image img, int width, int height)
 		{
 			Size newSize = new Size();
-			float wratio = (float)width / (float)img.Width;
-			float hratio = (float)height / (float)img.Height;
+			float wratio = (float)width / img.Width;
+			float hratio = (float)height / img.Height;
 			// The smaller ratio fits the image inside the box. For example, 4000x3000 into 134x134
 			// gives a ratio of 0.0335 and a result of 134x100.
 			float ratio = Math.Min(hratio, wratio);
@@ -300,7 +300,7 @@ namespace Notify2
 			newSize.Height = (int)(img.Height * ratio);
 
 			Bitmap destImage = new Bitmap(newSize.Width, newSize.Height);
-			Graphics g = Graphics.FromImage((Image)destImage);
+			Graphics g = Graphics.FromImage(destImage);
 			g.InterpolationMode = InterpolationMode.HighQualityBicubic;
 			g.DrawImage(img, 0, 0, newSize.Width, newSize.Height);
 			g.Dispose();
@@ -331,20 +331,20 @@ namespace Notify2
 					// Decoding reads the attachment stream and moves its position. The replacement
 					// stream inserted below starts at 0.
 					Image img = Image.FromStream(file);
-					Bitmap withard = ResizeHightQualityMantainAspectRatio(img, width, height);
+					Bitmap resizedImage = ResizeHightQualityMantainAspectRatio(img, width, height);
 
 					// Copies the source metadata properties into the resized bitmap.
 					PropertyItem[] propertyItems = img.PropertyItems;
 					foreach (PropertyItem pi in propertyItems) {
-						withard.SetPropertyItem(pi);
+						resizedImage.SetPropertyItem(pi);
 					}
 
 					string temp = Path.GetTempFileName();
 					EncoderParameters parameters = new EncoderParameters(1);
 					// JPEG quality 85.
-					parameters.Param[0] = new EncoderParameter(qualityEncoder, 1 * 85L);
+					parameters.Param[0] = new EncoderParameter(qualityEncoder, 85L);
 
-					withard.Save(temp, jpgEncoder, parameters);
+					resizedImage.Save(temp, jpgEncoder, parameters);
 					AlternateFileStream newfile = new AlternateFileStream(temp, FileMode.Open, FileAccess.Read);
 					// The original path is kept as the display and attachment name. ToBeDeleted
 					// makes sure the temp file is removed after the last message is sent.
@@ -354,7 +354,7 @@ namespace Notify2
 					attachments.Insert(i, newfile);
 
 					img.Dispose();
-					withard.Dispose();
+					resizedImage.Dispose();
 				}
 			}
 		}
