@@ -18,7 +18,7 @@ namespace Notify2
 		private int lineHeight = 22;
 		private string textHeader = "", textContent = "";
 		private Color colorHeader = Color.FromArgb(220, 86, 50);
-		private Rectangle textRectangle, text2Rectangle;
+		private Rectangle headerRectangle, contentRectangle;
 
 		public int LineHeight {
 			get { return lineHeight; }
@@ -57,10 +57,10 @@ namespace Notify2
 
 				if ((DisplayStyle & ToolStripItemDisplayStyle.Text)
 						== ToolStripItemDisplayStyle.Text) {
-					TextRenderer.DrawText(graph, TextHeader, Font, textRectangle,
+					TextRenderer.DrawText(graph, TextHeader, Font, headerRectangle,
 							colorHeader, TextFormatFlags.EndEllipsis);
 
-					TextRenderer.DrawText(graph, TextContent, Font, text2Rectangle,
+					TextRenderer.DrawText(graph, TextContent, Font, contentRectangle,
 							textColorAlt, TextFormatFlags.WordBreak | TextFormatFlags.EndEllipsis);
 				}
 			}
@@ -74,17 +74,17 @@ namespace Notify2
 		{
 			base.OnBoundsChanged();
 
-			textRectangle =
+			headerRectangle =
 				new Rectangle(TEXT_LEFT, 0, Bounds.Width - TEXT_LEFT, lineHeight);
 
-			text2Rectangle =
+			contentRectangle =
 				new Rectangle(
-						textRectangle.Location,
-						new Size(textRectangle.Width, Bounds.Height - lineHeight));
+						headerRectangle.Location,
+						new Size(headerRectangle.Width, Bounds.Height - lineHeight));
 
 			// Moves the content rectangle down by one header line so the two blocks don't
 			// overlap.
-			text2Rectangle.Offset(0, lineHeight);
+			contentRectangle.Offset(0, lineHeight);
 		}
 	}
 }
